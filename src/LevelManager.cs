@@ -95,7 +95,7 @@ public class LevelManager : MonoBehaviour
         questId = PlayerPrefs.GetInt("Quest");
         print(questId);
         saveQuestId = questId;
-        GetComponent<GuiFunctions>().panelAnimOnStart();
+        panelAnimOnStart();
         cfpp.SetActive(false);
         initialSettings ();
         mainCam = GameObject.FindGameObjectWithTag ("MainCamera");

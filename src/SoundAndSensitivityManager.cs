@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SoundAndSensitivityManager : MonoBehaviour
+{
+    public float Sensitivity = 1.0f;
+    public float Volume = 1.0f;
+}
