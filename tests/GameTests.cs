@@ -65,6 +65,11 @@ public class GameTests
             .Where(o => o.transform.parent == null && o.activeInHierarchy && targets.Contains(o.name)).Select(o => o.name));
         Assert.Equal(1500, level.GetComponent<experiencebase>().totl_score);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        // The target panel answers openCloseTargetPanel once its opening run is over.
+        level.openCloseTargetPanel();
+        Wait(5);
+        level.openCloseTargetPanel();
+        Assert.Equal(3, output.ToString().Split("openTargetPanel").Length);
     }
 
     [Fact]
