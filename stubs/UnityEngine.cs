@@ -163,7 +163,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Positions are kept local to the parent; rotations are kept as set, in world space.</summary>
+    /// <summary>Positions are kept local to the parent.</summary>
     public class Transform : Component
     {
         Transform parentTransform;
@@ -228,11 +228,10 @@ namespace UnityEngine
         public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
     }
 
+    /// <summary>Nothing reads a rotation here; it is only passed along.</summary>
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
-
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
+        public static Quaternion Euler(float x, float y, float z) => new Quaternion();
     }
 
     public struct Color
