@@ -55,8 +55,7 @@ public static class Program
                     PlayerPrefs.SetString(words[1], string.Join(" ", words.Skip(2)));
                 break;
             case "wait":
-                for (int frames = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / step); frames > 0 && Engine.sceneAskedFor == null; frames--)
-                    Engine.Frame(step);
+                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "key":
                 Engine.Frame(step, Enum.Parse<KeyCode>(words[1]));
@@ -71,6 +70,13 @@ public static class Program
                 Console.WriteLine("unknown command: " + words[0]);
                 break;
         }
+    }
+
+    /// <summary>Runs frames of 0.02 s for that long, or until a scene is asked for.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int frames = (int)Math.Round(seconds / step); frames > 0 && Engine.sceneAskedFor == null; frames--)
+            Engine.Frame(step);
     }
 
     /// <summary>What a button's click, another script or the physics engine sends: the method of that name on the object's components.</summary>

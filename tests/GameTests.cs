@@ -26,24 +26,18 @@ public class GameTests
         Console.SetOut(output);
     }
 
-    static void Wait(float seconds)
-    {
-        for (int frames = (int)Math.Round(seconds / 0.02f); frames > 0; frames--)
-            Engine.Frame(0.02f);
-    }
-
     static LevelManager Level(int quest)
     {
         PlayerPrefs.SetInt("Quest", quest);
         LevelManager level = Scenes.Level().GetComponent<LevelManager>();
-        Wait(0.02f);
+        Program.Wait(0.02f);
         return level;
     }
 
     static WeaponManager Shop()
     {
         WeaponManager shop = Scenes.Shop().GetComponent<WeaponManager>();
-        Wait(0.02f);
+        Program.Wait(0.02f);
         return shop;
     }
 
@@ -52,7 +46,7 @@ public class GameTests
     {
         LevelManager level = Level(1);
         Assert.False(level.InfoPopUp.gameObject.activeSelf);
-        Wait(1);
+        Program.Wait(1);
         Assert.Equal("Stop the raid: kill 2 thieves and 2 zombies.", level.InfoPopUp.GetComponentInChildren<Text>().text);
         sidepopup side = level.GetComponent<sidepopup>();
         Assert.Equal(new[] { "Thief", "2", "Zombie", "2" },
@@ -67,7 +61,7 @@ public class GameTests
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         // The target panel answers openCloseTargetPanel once its opening run is over.
         level.openCloseTargetPanel();
-        Wait(5);
+        Program.Wait(5);
         level.openCloseTargetPanel();
         Assert.Equal(3, output.ToString().Split("openTargetPanel").Length);
     }
@@ -86,12 +80,12 @@ public class GameTests
         Assert.Equal("0", amount.text);
         Assert.Equal(Color.green, amount.color);
         level.targetKilled("Thief");
-        Wait(1.1f);
+        Program.Wait(1.1f);
         Assert.False(level.failPopUp.gameObject.activeSelf);
 
         level = Level(2);
         level.targetKilled("Zombie");
-        Wait(1.1f);
+        Program.Wait(1.1f);
         Assert.True(level.failPopUp.gameObject.activeSelf);
     }
 
@@ -102,10 +96,10 @@ public class GameTests
         LevelManager level = Level(0);
         experiencebase experience = level.GetComponent<experiencebase>();
         experience.increasescore_bonus(450);
-        Wait(4.1f);
+        Program.Wait(4.1f);
         Assert.False(level.successPopUp.gameObject.activeSelf);
         experience.increasescore(50);
-        Wait(4.1f);
+        Program.Wait(4.1f);
         Assert.True(level.successPopUp.gameObject.activeSelf);
         Assert.Contains("interstitial ad shown: placement 6", output.ToString());
         Assert.Contains("sound played: success", output.ToString());
@@ -114,7 +108,7 @@ public class GameTests
         // Level 2 opens the rate-us popup in place of the success popup.
         level = Level(1);
         level.GetComponent<experiencebase>().increasescore(1500);
-        Wait(4.1f);
+        Program.Wait(4.1f);
         Assert.True(level.rateUsPopUp.gameObject.activeSelf);
         Assert.False(level.successPopUp.gameObject.activeSelf);
         Assert.Equal(new[] { 2, 2, 2 }, new[] { "Quest", "SavedQuest", "Level" }.Select(PlayerPrefs.GetInt));
@@ -122,7 +116,7 @@ public class GameTests
         // A replayed earlier quest keeps the highest quest reached.
         level = Level(0);
         level.GetComponent<experiencebase>().increasescore(500);
-        Wait(4.1f);
+        Program.Wait(4.1f);
         Assert.Equal(new[] { 1, 2, 1 }, new[] { "Quest", "SavedQuest", "Level" }.Select(PlayerPrefs.GetInt));
     }
 
@@ -130,19 +124,19 @@ public class GameTests
     public void FailuresOpenTheFailPopupThenTheSkipPopup()
     {
         LevelManager level = Level(0);
-        Wait(201);
+        Program.Wait(201);
         Assert.Equal("00:00", level.timerLabel.text);
         Assert.True(level.failPopUp.gameObject.activeSelf);
         Assert.False(level.failWithSkipPopUp.gameObject.activeSelf);
 
         level = Level(0);
         level.escapedTarget("Dog");
-        Wait(1.1f);
+        Program.Wait(1.1f);
         Assert.False(level.failPopUp.gameObject.activeSelf || level.failWithSkipPopUp.gameObject.activeSelf);
         level.escapedTarget("Zombie");
         level.escapedTarget("Zombie");
         level.outOfAmmo();
-        Wait(1.1f);
+        Program.Wait(1.1f);
         Assert.True(level.failWithSkipPopUp.gameObject.activeSelf);
         Assert.False(level.failPopUp.gameObject.activeSelf);
     }
@@ -151,7 +145,7 @@ public class GameTests
     public void TimerLabelCountsDownAndEscapePauses()
     {
         LevelManager level = Level(0);
-        Wait(0.5f);
+        Program.Wait(0.5f);
         Assert.Equal("03:19", level.timerLabel.text);
         Engine.Frame(0.02f, KeyCode.Escape);
         Assert.True(level.pausePopUp.gameObject.activeSelf);
@@ -231,7 +225,7 @@ public class GameTests
         Assert.False(ai.GetComponent<EvadeAI>().enabled || ai.objectWithAnims.GetComponent<Animation>().enabled);
         GameObject bullet = Program.Find("Bullet(Clone)");
         Vector3 start = bullet.transform.position;
-        Wait(0.02f);
+        Program.Wait(0.02f);
         Assert.Equal(Vector3.MoveTowards(start, Program.Find("Head").transform.position, 5 * 0.02f), bullet.transform.position);
         Program.Call("Bullet(Clone)", "OnCollisionEnter", "Body");
         Assert.True((bool)bullet);
