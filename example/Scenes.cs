@@ -15,7 +15,7 @@ public static class Scenes
         "Take back the square: kill 2 robbers and a gangster.|Robber 2|Gangster 1",
         "Hold the gate: kill 4 zombies.|Zombie 4",
         "Break the gang: kill 3 gangsters.|Gangster 3",
-        "!Thieves only: kill 2 thieves and nobody else.|Thief 2",
+        "!Thieves and dogs only: kill 2 thieves and a dog, and nobody else.|Thief 2|Dog 1",
         "Kill 2 dogs and 2 robbers.|Dog 2|Robber 2",
         "Kill the boss and 2 of his guards.|Boss 1|Gangster 2",
         "Sweep the town: kill 5 zombies.|Zombie 5",

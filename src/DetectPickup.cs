@@ -16,11 +16,10 @@ public class DetectPickup : MonoBehaviour {
 
 			if (other.GetComponent<WeaponPickup> () || other.GetComponent<HealthPickup> () || other.GetComponent<AmmoPickup> ()) {
 
-				// Only objects with one of the three pickup components are stored, but any Usable
-				// object shows the button.
+				// Only objects with one of the three pickup components are stored and show the button.
 				pickup = other.gameObject;
+				pickUpButton.SetActive (true);
 			}
-			pickUpButton.SetActive (true);
 		}
 	}
 	void OnTriggerExit(Collider other){

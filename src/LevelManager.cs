@@ -453,6 +453,7 @@ public class LevelManager : MonoBehaviour
 
     public IEnumerator missionSuccess()
     {
+        allowTimer = false;
         yield return new WaitForSeconds(1f);
         hideGUI();
         // The HUD is hidden one second in, and the popup appears three seconds later.
@@ -464,13 +465,15 @@ public class LevelManager : MonoBehaviour
     public void GameOver()
     {
         StartCoroutine(missionFailed());
+        levelFail = true;
     }
 
     IEnumerator missionFailed()
     {
-        // The cfpp object is hidden before the delay, so it is already off when the fail popup
-        // opens.
+        // The cfpp object is hidden and the timer stopped before the delay, so it is already off
+        // when the fail popup opens.
         cfpp.SetActive(false);
+        allowTimer = false;
         yield return new WaitForSeconds(1f);
         GetComponent<AudioSource>().PlayOneShot(GetComponent<SoundContainer>().failSound, 1f);
         OnFailed();
@@ -599,13 +602,14 @@ public class LevelManager : MonoBehaviour
         print("Targetlength" + target.Length);
         print("Target NAme: " + targetName);
 
+        bool counted = false;
         for (int i = 0; i < target.Length; i++)
         {
             // The > 0 check stops an amount from going below zero. The text slot at index i in
             // sidepopup must line up with target index i.
             if (targetName.Equals(target[i]) && Amount[i] > 0)
             {
-
+                counted = true;
                 Amount[i] = Amount[i] - 1;
                 int amount = Amount[i];
                 print("amounttt   :" + amount);
@@ -617,7 +621,8 @@ public class LevelManager : MonoBehaviour
                 GetComponent<sidepopup>().targetamounts[i].text = amount.ToString();
             }
 
-			else if (restriction)
+			// A restricted level fails once, after the last slot, when no slot counted the kill.
+			else if (restriction && !counted && !levelFail && i == target.Length - 1)
 			{
 				StartCoroutine (missionFailed());
 				levelFail = true;

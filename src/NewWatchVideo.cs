@@ -35,4 +35,8 @@ public class NewWatchVideo : MonoBehaviour
     void onRewardedVideoCompleted () {
         ifVideoWatched ();
     }
+
+    void OnDestroy () {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoCompleted;
+    }
 }

@@ -32,9 +32,6 @@ public class ConsoliAds
         if (!loadedRewarded.Remove(placement))
             return;
         Console.WriteLine("rewarded video played: placement " + placement);
-        // Scripts destroyed with an earlier scene are left out.
-        foreach (Action completed in onRewardedVideoAdCompletedEvent?.GetInvocationList() ?? new Delegate[0])
-            if (!(completed.Target is UnityEngine.Object script) || script)
-                completed();
+        onRewardedVideoAdCompletedEvent?.Invoke();
     }
 }

@@ -42,6 +42,8 @@ namespace UnityEngine
             }
             else if (obj is Component component)
             {
+                if (component is MonoBehaviour script && script.started)
+                    Engine.Send(script, "OnDestroy");
                 component.gameObject.components.Remove(component);
                 Engine.components.Remove(component);
             }
@@ -456,8 +458,8 @@ namespace UnityEngine
                 routines.Add((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
         }
 
-        /// <summary>Calls Start or Update by name, private or not, where the script has it.</summary>
-        static void Send(MonoBehaviour script, string message)
+        /// <summary>Calls Start, Update or OnDestroy by name, private or not, where the script has it.</summary>
+        internal static void Send(MonoBehaviour script, string message)
         {
             Type type = script.GetType();
             if (!messages.TryGetValue((type, message), out MethodInfo method))

@@ -83,10 +83,16 @@ public class GameTests
         Program.Wait(1.1f);
         Assert.False(level.failPopUp.gameObject.activeSelf);
 
-        level = Level(2);
+        // Quest 6 allows thieves and dogs only, and fails once on anything else.
+        level = Level(6);
+        level.targetKilled("Thief");
+        Program.Wait(1.1f);
+        Assert.False(level.failPopUp.gameObject.activeSelf);
+        level.targetKilled("Zombie");
         level.targetKilled("Zombie");
         Program.Wait(1.1f);
         Assert.True(level.failPopUp.gameObject.activeSelf);
+        Assert.False(level.failWithSkipPopUp.gameObject.activeSelf);
     }
 
     [Fact]
@@ -104,6 +110,9 @@ public class GameTests
         Assert.Contains("interstitial ad shown: placement 6", output.ToString());
         Assert.Contains("sound played: success", output.ToString());
         Assert.Equal(new[] { 800, 1, 1, 1 }, new[] { "TotalScores", "Quest", "SavedQuest", "Level" }.Select(PlayerPrefs.GetInt));
+        // The timer stops with the win.
+        Program.Wait(200);
+        Assert.False(level.failPopUp.gameObject.activeSelf);
 
         // Level 2 opens the rate-us popup in place of the success popup.
         level = Level(1);
@@ -127,6 +136,9 @@ public class GameTests
         Program.Wait(201);
         Assert.Equal("00:00", level.timerLabel.text);
         Assert.True(level.failPopUp.gameObject.activeSelf);
+        // A target escaping after the time ran out is no second failure.
+        level.escapedTarget("Zombie");
+        Program.Wait(1.1f);
         Assert.False(level.failWithSkipPopUp.gameObject.activeSelf);
 
         level = Level(0);
@@ -138,6 +150,8 @@ public class GameTests
         level.outOfAmmo();
         Program.Wait(1.1f);
         Assert.True(level.failWithSkipPopUp.gameObject.activeSelf);
+        // The timer stops with the failure.
+        Program.Wait(200);
         Assert.False(level.failPopUp.gameObject.activeSelf);
     }
 
@@ -204,6 +218,10 @@ public class GameTests
         DetectPickup detect = level.player.GetComponent<DetectPickup>();
         Program.Call("Player", "OnTriggerEnter", "WeaponPickup");
         Program.Call("Player", "OnTriggerExit", "WeaponPickup");
+        Assert.False(detect.pickUpButton.activeSelf);
+        // A Usable object that is no pickup shows no button.
+        new GameObject("Door") { tag = "Usable" }.AddComponent<Collider>();
+        Program.Call("Player", "OnTriggerEnter", "Door");
         Assert.False(detect.pickUpButton.activeSelf);
         GameObject item = Program.Find("HealthPickup");
         Program.Call("Player", "OnTriggerEnter", "HealthPickup");
@@ -297,12 +315,15 @@ public class GameTests
     [Fact]
     public void RewardedVideoUnlocksTheWeaponShown()
     {
+        // A shop left for a level earlier, then opened again.
+        Shop().NextWeapon();
         WeaponManager shop = Shop();
         shop.NextWeapon();
         shop.NextWeapon();
         NewWatchVideo video = shop.GetComponent<NewWatchVideo>();
         video.watchVideo();
         Assert.Equal(1, PlayerPrefs.GetInt("Ak47"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Shotgun"));
         Assert.True(shop.playBtn.interactable);
         Assert.False(shop.VideoNotAvailablePanel.activeSelf);
         video.watchVideo();
