@@ -470,7 +470,7 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator missionFailed()
     {
-        // The cfpp object is hidden and the timer stopped before the delay, so it is already off
+        // The cfpp object is hidden and the timer stopped before the delay, so both are done
         // when the fail popup opens.
         cfpp.SetActive(false);
         allowTimer = false;
