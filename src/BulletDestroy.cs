@@ -10,14 +10,12 @@ public class BulletDestroy : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter(Collision other){
 		if (other.gameObject.tag == "Head") {
-			GameObject camera = other.gameObject;
-			if (camera.GetComponent<LocationDamage>()) {
+			if (other.gameObject.GetComponent<LocationDamage>()) {
 
 			}
 			Destroy (gameObject);
 		}
 		if (other.gameObject.tag == "Wood") {
-			GameObject wall = other.gameObject;
 			Debug.Log ("kljsla;dkfj");
 		}
 	}
