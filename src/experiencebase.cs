@@ -337,8 +337,8 @@ public class experiencebase : MonoBehaviour
     /// </summary>
     public void increasescore_bonus(int sc)
     {
-        Image star_Text = Instantiate(star_can_pref, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
-       star_Text.transform.SetParent(canvas.transform, false);
+        Image star_can = Instantiate(star_can_pref, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+       star_can.transform.SetParent(canvas.transform, false);
         obtained_score = obtained_score + sc;
         obtained_text.text = obtained_score.ToString();
 
@@ -353,9 +353,9 @@ public class experiencebase : MonoBehaviour
         Debug.Log(star_selector);
         // The star is placed in world space at the hit position and is not parented. The canvas
         // marker below is a separate UI element. This method does not change the score.
-        GameObject star_Text = Instantiate(starpref[star_selector], pos.transform.position, Quaternion.Euler(0, 0, 0));
-        Image star_Text_can = Instantiate(gun_can_pref, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
-        star_Text_can.transform.SetParent(canvas.transform, false);
+        Instantiate(starpref[star_selector], pos.transform.position, Quaternion.Euler(0, 0, 0));
+        Image gun_can = Instantiate(gun_can_pref, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+        gun_can.transform.SetParent(canvas.transform, false);
 
 
     }
