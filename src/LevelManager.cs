@@ -131,32 +131,32 @@ public class LevelManager : MonoBehaviour
     }
 
 		/// <summary>
-		/// Each AddN waits 1.5 seconds, then shows one interstitial placement. Update picks them in
-		/// turn by levelID, so levelID 7 uses Add3.
+		/// Each AdN waits 1.5 seconds, then shows one interstitial placement. Update picks them in
+		/// turn by levelID, so levelID 7 uses Ad3.
 		/// </summary>
-		IEnumerator Add1()
+		IEnumerator Ad1()
 		{
 			yield return new WaitForSeconds (1.5f);
 			ConsoliAds.Instance.ShowInterstitial(6);}
 
-		IEnumerator Add2()
+		IEnumerator Ad2()
 		{
 		print("Add1");
 			yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial(7);
 		}
 
-		IEnumerator Add3()
+		IEnumerator Ad3()
 		{
 			yield return new WaitForSeconds (1.5f);
 			ConsoliAds.Instance.ShowInterstitial(8);}
 
-		IEnumerator Add4()
+		IEnumerator Ad4()
 		{
 			yield return new WaitForSeconds (1.5f);
 			ConsoliAds.Instance.ShowInterstitial(9);}
 
-		IEnumerator Add5()
+		IEnumerator Ad5()
 		{
 		
 			yield return new WaitForSeconds (1.5f);
@@ -204,7 +204,7 @@ public class LevelManager : MonoBehaviour
                 startLevel = false;
                 isSuccess = false;
 
-                StartCoroutine(Add1());
+                StartCoroutine(Ad1());
                 StartCoroutine(missionSuccess());
                 print("lvl successssss");
             }
@@ -214,7 +214,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add2());
+					StartCoroutine(Ad2());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -223,7 +223,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add3());
+					StartCoroutine(Ad3());
 						StartCoroutine(missionSuccess());
 					}
 				
@@ -232,7 +232,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add4());
+					StartCoroutine(Ad4());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -241,7 +241,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add5());
+					StartCoroutine(Ad5());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -250,7 +250,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add1());
+					StartCoroutine(Ad1());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -259,7 +259,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add2());
+					StartCoroutine(Ad2());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -268,7 +268,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add3());
+					StartCoroutine(Ad3());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -277,7 +277,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add4());
+					StartCoroutine(Ad4());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -286,7 +286,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add5());
+					StartCoroutine(Ad5());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -295,7 +295,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add1());
+					StartCoroutine(Ad1());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -304,7 +304,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add2());
+					StartCoroutine(Ad2());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -313,7 +313,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add3());
+					StartCoroutine(Ad3());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -322,7 +322,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add4());
+					StartCoroutine(Ad4());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -331,7 +331,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add5());
+					StartCoroutine(Ad5());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -340,7 +340,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add1());
+					StartCoroutine(Ad1());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -349,7 +349,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add2());
+					StartCoroutine(Ad2());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -358,7 +358,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add3());
+					StartCoroutine(Ad3());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -367,7 +367,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add4());
+					StartCoroutine(Ad4());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -376,7 +376,7 @@ public class LevelManager : MonoBehaviour
 						startLevel = false;
 						isSuccess = false;
 					
-					StartCoroutine(Add5());
+					StartCoroutine(Ad5());
 						StartCoroutine(missionSuccess());
 					}
 
@@ -546,15 +546,15 @@ public class LevelManager : MonoBehaviour
         {
             for (int j = 0; j < TargetPanel.transform.childCount; j++)
             {
-                GameObject a = TargetPanel.transform.GetChild(j).gameObject;
+                GameObject child = TargetPanel.transform.GetChild(j).gameObject;
                 // Target names must equal child object names of TargetPanel. Each match takes the
                 // next slot in targetPanelPositions, so there must be at least as many slots as
                 // matches.
-                if (target[i] == a.name)
+                if (target[i] == child.name)
                 {
-                    a.SetActive(true);
-                    a.transform.localPosition = targetPanelPositions[panelPlace].transform.localPosition;
-                    a.GetComponentInChildren<Text>().text = Amount[i].ToString();
+                    child.SetActive(true);
+                    child.transform.localPosition = targetPanelPositions[panelPlace].transform.localPosition;
+                    child.GetComponentInChildren<Text>().text = Amount[i].ToString();
                     panelPlace++;
                 }
             }
