@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
-using UnityEngine.Advertisements;
 
 /*---This script controls all the Quest Specific Actions of the special missions of the game---*/
 

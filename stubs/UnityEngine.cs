@@ -511,11 +511,3 @@ namespace UnityEngine.AI
         public bool isStopped;
     }
 }
-
-namespace UnityEngine.Advertisements
-{
-    /// <summary>LevelManager imports this namespace and calls nothing in it; a namespace needs a type to exist.</summary>
-    public static class Advertisement
-    {
-    }
-}
