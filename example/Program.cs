@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const float step = 0.02f;
+    public const float step = 0.02f;
 
     public static int Main(string[] args)
     {

@@ -30,14 +30,14 @@ public class GameTests
     {
         PlayerPrefs.SetInt("Quest", quest);
         LevelManager level = Scenes.Level().GetComponent<LevelManager>();
-        Program.Wait(0.02f);
+        Program.Wait(Program.step);
         return level;
     }
 
     static WeaponManager Shop()
     {
         WeaponManager shop = Scenes.Shop().GetComponent<WeaponManager>();
-        Program.Wait(0.02f);
+        Program.Wait(Program.step);
         return shop;
     }
 
@@ -161,7 +161,7 @@ public class GameTests
         LevelManager level = Level(0);
         Program.Wait(0.5f);
         Assert.Equal("03:19", level.timerLabel.text);
-        Engine.Frame(0.02f, KeyCode.Escape);
+        Engine.Frame(Program.step, KeyCode.Escape);
         Assert.True(level.pausePopUp.gameObject.activeSelf);
         level.Resume();
         Assert.False(level.pausePopUp.gameObject.activeSelf);
@@ -243,8 +243,8 @@ public class GameTests
         Assert.False(ai.GetComponent<EvadeAI>().enabled || ai.objectWithAnims.GetComponent<Animation>().enabled);
         GameObject bullet = Program.Find("Bullet(Clone)");
         Vector3 start = bullet.transform.position;
-        Program.Wait(0.02f);
-        Assert.Equal(Vector3.MoveTowards(start, Program.Find("Head").transform.position, 5 * 0.02f), bullet.transform.position);
+        Program.Wait(Program.step);
+        Assert.Equal(Vector3.MoveTowards(start, Program.Find("Head").transform.position, level.GetComponent<BulletCamShot>().speed * Program.step), bullet.transform.position);
         Program.Call("Bullet(Clone)", "OnCollisionEnter", "Body");
         Assert.True((bool)bullet);
         Program.Call("Bullet(Clone)", "OnCollisionEnter", "Head");
