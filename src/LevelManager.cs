@@ -619,15 +619,15 @@ public class LevelManager : MonoBehaviour
 
                 GetComponent<sidepopup>().targetamounts[i].text = amount.ToString();
             }
-
-			// A restricted level fails once, after the last slot, when no slot counted the kill.
-			else if (restriction && !counted && !levelFail && i == target.Length - 1)
-			{
-				StartCoroutine (missionFailed());
-				levelFail = true;
-				print("Mission Failed");
-			}
         }
+
+		// A restricted level fails once, when no slot counted the kill.
+		if (restriction && !counted && !levelFail)
+		{
+			StartCoroutine (missionFailed());
+			levelFail = true;
+			print("Mission Failed");
+		}
 
     }
 
